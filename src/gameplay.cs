@@ -93,8 +93,7 @@ public class gameplay : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// GetKey is true on every frame the key is held, so pause runs repeatedly.
-		if(Input.GetKey(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			pause();
 		}
