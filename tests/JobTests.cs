@@ -24,11 +24,12 @@ public class JobTests {
 		Host.Wait(2.3f);
 	}
 
-	static string Output(Action act, bool error = false) {
-		var text = new StringWriter();
-		var keep = error ? Console.Error : Console.Out;
-		if (error) Console.SetError(text); else Console.SetOut(text);
-		try { act(); } finally { if (error) Console.SetError(keep); else Console.SetOut(keep); }
+	/// <summary>What act prints to the console, standard output and errors alike.</summary>
+	static string Output(Action act) {
+		TextWriter output = Console.Out, error = Console.Error, text = new StringWriter();
+		Console.SetOut(text);
+		Console.SetError(text);
+		try { act(); } finally { Console.SetOut(output); Console.SetError(error); }
 		return text.ToString();
 	}
 
@@ -183,7 +184,7 @@ public class JobTests {
 		Assert.Equal("MainLevel", Host.other);
 		Start("Level 1");
 		MadLevel.activeConfiguration.levels.RemoveAll(l => l.type == MadLevel.Type.Other);
-		Assert.Contains("Cannot found level", Output(Host.play.LoadLevelSelectScreen, true));
+		Assert.Contains("Cannot found level", Output(Host.play.LoadLevelSelectScreen));
 		Assert.Equal("Level 1", Application.loadedLevelName);
 	}
 
