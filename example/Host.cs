@@ -87,6 +87,8 @@ public static class Host {
 		return p;
 	}
 
+	static bool frozen { get { return parking.Bus.rigidbody.constraints == RigidbodyConstraints.FreezeAll; } }
+
 	public static void Wait(float seconds) {
 		for (int i = 0; i < Math.Round(seconds / 0.1f); i++) Engine.Frame(0.1f);
 	}
@@ -94,7 +96,7 @@ public static class Host {
 	/// <summary>The bus moves onto the open stop and touches it.</summary>
 	public static string Drive() {
 		var bus = parking.Bus;
-		if (bus.rigidbody.constraints == RigidbodyConstraints.FreezeAll) return "the bus is frozen and can't move";
+		if (frozen) return "the bus is frozen and can't move";
 		var stop = parking.ParkingsArea.FirstOrDefault(s => s.activeSelf);
 		if (stop == null) return "no stop is open";
 		bus.transform.position = stop.transform.position;
@@ -108,7 +110,7 @@ public static class Host {
 		return string.Format("{0} ({1}) | time {2} | score {3} | stops {4} | pickups {5} | drop-offs {6} | bus {7} | screens {8} | timeScale {9}",
 			MadLevel.currentLevelName, MadLevel.arguments, play.txtTime.text, play.txtscore.text, parking.levelScore,
 			Shown(parking.pickpassengers), Shown(parking.DropPasenger),
-			parking.Bus.rigidbody.constraints == RigidbodyConstraints.FreezeAll ? "frozen" : "free",
+			frozen ? "frozen" : "free",
 			screens.Any() ? string.Join(", ", screens) : "none", Time.timeScale);
 	}
 

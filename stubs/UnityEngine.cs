@@ -24,7 +24,7 @@ namespace UnityEngine {
 		}
 
 		static List<MonoBehaviour> Behaviours() {
-			return objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.Live).ToList();
+			return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.Live).ToList();
 		}
 	}
 
@@ -86,14 +86,14 @@ namespace UnityEngine {
 		List<Routine> routines = new List<Routine>();
 		internal bool started;
 
+		MethodInfo Method(string name) { return GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
+
 		internal void Call(string method, params object[] args) {
-			var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var m = Method(method);
 			if (m != null) m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
 		}
 
-		public void StartCoroutine(string methodName) {
-			StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
-		}
+		public void StartCoroutine(string methodName) { StartCoroutine((IEnumerator)Method(methodName).Invoke(this, null)); }
 
 		public void StartCoroutine(IEnumerator routine) {
 			var r = new Routine { run = routine };
