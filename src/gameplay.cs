@@ -121,8 +121,8 @@ public class gameplay : MonoBehaviour {
 		float num1 = Mathf.FloorToInt(myTimer);
 		txtTime.text = num1.ToString();
 
-		// Once the success screen is up, running out of time no longer fails the level.
-		if(myTimer < 0 && success.enabled != true){
+		// Once the level is completed, running out of time no longer fails it.
+		if(myTimer < 0 && completed != true){
 			failed.enabled = true;
 			Time.timeScale = 0;
 			}

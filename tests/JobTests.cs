@@ -113,6 +113,14 @@ public class JobTests {
 		Assert.True(Host.play.failed.enabled);
 		Assert.Equal(0, Time.timeScale);
 		Start("Level 1");
+		Host.Wait(390);
+		Complete();
+		Host.Wait(7);
+		Assert.True(Host.play.success.enabled);
+		Host.play.nextlevel();
+		Host.Wait(2.1f);
+		Assert.Equal("Level 2", Application.loadedLevelName);
+		Start("Level 1");
 		Complete();
 		Host.Wait(7);
 		Host.play.Resume();
