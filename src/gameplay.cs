@@ -67,7 +67,7 @@ public class gameplay : MonoBehaviour {
 		failed.enabled = false;
 		// The car and camera arrays share an index. inappurchase.count must be below
 		// plyrCar.Length, and only counts 0 to 2 switch on a camera.
-		ScoreAndTime = (Canvas)ScoreAndTime.GetComponent<Canvas>();
+		ScoreAndTime = ScoreAndTime.GetComponent<Canvas>();
 		
 		parkObj = FindObjectOfType(typeof(Parking)) as Parking;
 
@@ -118,8 +118,7 @@ public class gameplay : MonoBehaviour {
 
 		myTimer -= Time.deltaTime;
 		// For example, 399.7 is shown as "399".
-		float num1 = Mathf.FloorToInt(myTimer);
-		txtTime.text = num1.ToString();
+		txtTime.text = Mathf.FloorToInt(myTimer).ToString();
 
 		// Once the level is completed, running out of time no longer fails it.
 		if(myTimer < 0 && completed != true){
