@@ -65,13 +65,13 @@ public class gameplay : MonoBehaviour {
 		paused.enabled = false;
 		failed = failed.GetComponent<Canvas>();
 		failed.enabled = false;
-		// The car and camera arrays share an index. inappurchase.count must be below
-		// plyrCar.Length, and only counts 0 to 2 switch on a camera.
 		ScoreAndTime = ScoreAndTime.GetComponent<Canvas>();
 		
 		parkObj = FindObjectOfType(typeof(Parking)) as Parking;
 
 		//playerCar and camera
+		// The car and camera arrays share an index. inappurchase.count must be below
+		// plyrCar.Length, and only counts 0 to 2 switch on a camera.
 		for(int i = 0; i < plyrCar.Length; i ++){
 			plyrCar[i].SetActive(false);
 			plyrCamera[i].SetActive(false);
